@@ -1,0 +1,10 @@
+namespace Doklad.PCL.Shared.Enums
+{
+    public enum LoginEnum
+    {
+        /// <summary>
+        /// IsLoged is zero and so the default value.
+        /// </summary>
+        IsLoged, NotFound
+    }
+}
