@@ -56,14 +56,14 @@ namespace Doklad.PCL.DAL.Models
 
         /// <summary>
         /// Reads Contact.CountryId rather than Contact.Country.Id, so replacing only the Country
-        /// object leaves the result unchanged. The result is Slovak only when that id equals
+        /// object leaves the result unchanged. The result is Slovakia only when that id equals
         /// CountryEnum.SK.
         /// </summary>
         public LegislationEnum Legislation
         {
             get
             {
-                return Contact.CountryId == (int)CountryEnum.SK ? LegislationEnum.Slovak : LegislationEnum.Zahranicie;
+                return Contact.CountryId == (int)CountryEnum.SK ? LegislationEnum.Slovakia : LegislationEnum.CzechRepublic;
             }
         }
 

@@ -4,7 +4,9 @@ namespace Doklad.PCL.Shared.Enums
     {
         /// <summary>
         /// Starts at 1, so zero is no legislation.
+        /// CzechRepublic and Slovakia are the same values under their full names.
         /// </summary>
-        CZ = 1, SK
+        CZ = 1, SK,
+        CzechRepublic = CZ, Slovakia = SK
     }
 }

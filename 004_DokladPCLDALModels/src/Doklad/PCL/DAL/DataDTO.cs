@@ -1,19 +1,19 @@
 /*
- * Holds one page of results: its items plus the overall item and page counts. Items starts as an
- * empty list.
+ * Holds one page of results: its items in Data plus the overall item and page counts. Data starts
+ * as an empty list.
  */
 using System.Collections.Generic;
 
-namespace Doklad.PCL.DAL
+namespace Doklad.PCL.DAL.Models
 {
     public class DataDTO<T>
     {
         public DataDTO()
         {
-            Items = new List<T>();
+            Data = new List<T>();
         }
 
-        public List<T> Items { get; set; }
+        public List<T> Data { get; set; }
 
         public int TotalItems { get; set; }
 
