@@ -6,11 +6,10 @@ using System.Text;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Velsara.Helpers;
 
 namespace Velsara.Pohoda
 {
-    public delegate void CompletEvent();
-
     /// <summary>
     /// Writes the import settings and a launch script, then starts the accounting program; Complet
     /// fires when that process exits. The lists and default currency are static and shared by every
@@ -159,8 +158,8 @@ namespace Velsara.Pohoda
             this.password = password;
             // Create temporary input folder
             CreateTempFolders(InputTemporaryFolder);
-            // Create temporary output folder
-            CreateTempFolders(OutputTemporaryFolder);
+            // Create temporary output folder, or clear the responses of an earlier import
+            FolderHelper.ClearOrCreateFolder(OutputTemporaryFolder);
             // Create settings file
             CreateIniFile(dbFileName);
             //Create runScript
@@ -427,12 +426,39 @@ namespace Velsara.Pohoda
             return proc;
         }
 
-        private void proc_Exited(object sender, EventArgs e)
+        private async void proc_Exited(object sender, EventArgs e)
         {
             if (Complet != null)
             {
-                Complet();
+                await Complet(await ReadImportResultAsync());
             }
+        }
+
+        /// <summary>
+        /// Judges each response file; its document number comes from its file name.
+        /// </summary>
+        private static async System.Threading.Tasks.Task<ImportCompletedEventArgs> ReadImportResultAsync()
+        {
+            var result = new ImportCompletedEventArgs();
+            var validator = new OutputFileValidator();
+            foreach (string file in Directory.GetFiles(OutputTemporaryFolder))
+            {
+                string documentNumber = FileNameHelper.GetDocumentNumberFromInvoice(Path.GetFileName(file));
+                var (validationResult, errorMessages) = await validator.ValidateFileAsync(file);
+                if (validationResult)
+                {
+                    result.ExportedInvoiceDocumentNumbers.Add(documentNumber);
+                }
+                else
+                {
+                    result.ImportErrorMessages[documentNumber] = new HashSet<string>(errorMessages ?? new List<string>());
+                }
+            }
+
+            result.Status = result.ImportErrorMessages.Count == 0 ? ImportResultStatus.Success
+                : result.ExportedInvoiceDocumentNumbers.Count == 0 ? ImportResultStatus.Failure
+                : ImportResultStatus.PartialSuccess;
+            return result;
         }
 
         #endregion private Methods creating files

@@ -43,7 +43,7 @@ namespace Velsara.Pohoda
                 if (reader.Name != ImportDetailsNodeName)
                     continue;
 
-                var readNode = await System.Xml.Linq.XNode.ReadFromAsync(reader, System.Threading.CancellationToken.None);
+                var readNode = System.Xml.Linq.XNode.ReadFrom(reader);
                 notes = InspectDetailsForErrors(readNode as System.Xml.Linq.XElement);
                 break;
             }
