@@ -13,10 +13,12 @@ namespace BRAVIRA.RESTApi
         /// </summary>
         static Bootstrapper()
         {
+            // The maps must stand before any client maps a response.
+            MapperConfiguration.Configure();
             Container.AddFacility<TypedFactoryFacility>();
             Container.Register(Component.For<RestApiInterceptor>().LifestyleSingleton());
             // Transient, so every Resolve creates a new client; the interceptor stays shared.
-            Container.Register(Component.For<IRestApiAccess>().ImplementedBy(typeof(RestApiAccess)).LifestyleTransient());
+            Container.Register(Component.For<IRestApiAccess>().ImplementedBy(typeof(RestApiAccess)).Interceptors<RestApiInterceptor>().LifestyleTransient());
         }
     }
 }

@@ -32,6 +32,8 @@ namespace BRAVIRA.RESTApi
 
         Task<ContactDTO> GetAgenaContact();
 
+        Task<DataDTO<CountryDTO>> GetCountries();
+
         /// <summary>
         /// Returns false when the batch status is not Ok.
         /// </summary>

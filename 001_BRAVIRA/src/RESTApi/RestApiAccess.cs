@@ -171,6 +171,12 @@ namespace BRAVIRA.RESTApi
             return Mapper.Map<ContactDTO>(contact);
         }
 
+        public async Task<DataDTO<CountryDTO>> GetCountries()
+        {
+            var countries = await Api.Countries.CountriesAsync();
+            return Mapper.Map<DataDTO<CountryDTO>>(countries);
+        }
+
         public async Task<bool> UpdateExportedFlag(ExportedStateEnum exportedState, int invoiceId)
         {
             var updateExported = new UpdateExported()

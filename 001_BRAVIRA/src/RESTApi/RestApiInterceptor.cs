@@ -29,7 +29,7 @@ namespace BRAVIRA.RESTApi
             try
             {
                 invocation.Proceed();
-                ((Task<T>)invocation.ReturnValue).Wait();
+                ((Task<T>)invocation.ReturnValue).GetAwaiter().GetResult();
             }
             catch (ApplicationException exception)
             {
