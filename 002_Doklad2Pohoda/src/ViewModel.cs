@@ -24,6 +24,7 @@ namespace Doklad2Pohoda
   using Ionic.Zip;
   using Microsoft.Win32;
   using Properties;
+  using Velsara.Helpers;
   using Velsara.Pohoda;
   using Velsara.Pohoda.XML.Doklad;
 
@@ -449,6 +450,22 @@ namespace Doklad2Pohoda
         }
 
         /// <summary>
+        /// Saves what LoadSettings reads: the paths, the user, ExportAgain and the keys of the
+        /// three selections.
+        /// </summary>
+        public void SaveSettings()
+        {
+            Settings.Default.PohodaPath = this.PohodaPath;
+            Settings.Default.PohodaDBFileName = this.DdtabasePath;
+            Settings.Default.PohodaUser = this.PohodaUserName;
+            Settings.Default.ExportAgain = this.IncludeExportedRecords;
+            Settings.Default.Accounting = this.Accounting.Key;
+            Settings.Default.ClassificationVAT = this.ClassificationVAT.Key;
+            Settings.Default.RPDPClassificationVAT = this.RPDPClassificationVAT.Key;
+            Settings.Default.Save();
+        }
+
+        /// <summary>
         /// Shell execute opens the address with the system's default handler. A launch failure is
         /// shown as an error.
         /// </summary>
@@ -488,7 +505,10 @@ namespace Doklad2Pohoda
           this.pocetXmlSouboru = 1;
             if (ThereAreInvoicesForImport())
             {
-                FakturaPohoda fakturaPohoda = new FakturaPohoda(this.Accounting.Key, this.ClassificationVAT.Key, this.RPDPClassificationVAT.Key, ImportProcess.DefaultCurrencyPohoda);
+                // Files of an earlier import are removed, so they are not imported again.
+                FolderHelper.ClearOrCreateFolder(ImportProcess.InputTemporaryFolder);
+                var countries = (await this.restApiAccessClient.GetCountries())?.Data;
+                FakturaPohoda fakturaPohoda = new FakturaPohoda(this.Accounting.Key, this.ClassificationVAT.Key, this.RPDPClassificationVAT.Key, ImportProcess.DefaultCurrencyPohoda, countries);
 
                 foreach (IssuedInvoiceDTO item in this.invoiceList)
                 {
@@ -504,7 +524,7 @@ namespace Doklad2Pohoda
                             item.Exported = 1;
                             try
                             {
-                                await this.restApiAccessClient.UpdateExportedFlag(ExportedStateEnum.SuccessfullyExported, invoice.Id);
+                                await this.restApiAccessClient.UpdateExportedFlag(ExportedStateEnum.Exported, invoice.Id);
                             }
                             catch (Exception exception)
                             {
@@ -606,10 +626,21 @@ namespace Doklad2Pohoda
             this.ProgressMaximum = this.InvoicesCount;
         }
 
-        private void Process_Complet()
+        /// <summary>
+        /// Runs when the accounting program ends. The documents it refused are listed in the log
+        /// window, on the UI thread.
+        /// </summary>
+        private Task Process_Complet(ImportCompletedEventArgs eventArgs)
         {
+          if (eventArgs.ImportErrorMessages.Any())
+          {
+              var logs = eventArgs.ImportErrorMessages.Select(error => new LogInfo { DocumentNumber = error.Key, Messages = error.Value.ToList() }).ToList();
+              System.Windows.Application.Current.Dispatcher.Invoke(() => new LogsWindow(logs) { Owner = System.Windows.Application.Current.MainWindow }.Show());
+          }
+
           ProgressText = Doklad2Pohoda.Properties.ViewModelTexts.ImportFinished;
           this.SetApplicationAfterImport();
+          return Task.CompletedTask;
         }
     
         /// <summary>
