@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Doklad.PCL.DAL.Models;
 using Doklad.PCL.Shared.Enums;
@@ -29,21 +30,27 @@ namespace Doklad2Pohoda.Tests
         }
 
         [Fact]
-        public async Task Run_ImportsThroughPohoda_AndTheSameInvoiceIsRefusedTheSecondTime()
+        public async Task Run_ImportsThroughPohoda_AndRefusesAnInvoiceImportedBefore()
         {
             string database = Path.Combine(folder, $"12345678_{Guid.NewGuid():N}.mdb");
-            var invoice = PohodaExportTests.Invoice("FV-1", "CZK", PohodaExportTests.Item(PriceType.WithVat, VatRateType.HighFromFromOssHistory));
-            new FakturaPohoda("3Fv", "UD", "UDdp", "CZK", new List<CountryDTO>()).CreateXmlFile(invoice, ImportProcess.InputTemporaryFolder, LegislationEnum.CzechRepublic);
+            var faktura = new FakturaPohoda("3Fv", "UD", "UDdp", "CZK", new List<CountryDTO>());
+            var item = PohodaExportTests.Item(PriceType.WithVat, VatRateType.HighFromFromOssHistory);
+            faktura.CreateXmlFile(PohodaExportTests.Invoice("FV-1", "CZK", item), ImportProcess.InputTemporaryFolder, LegislationEnum.CzechRepublic);
 
             var first = await RunImport(database);
             Assert.Contains("database=" + Path.GetFileName(database), File.ReadAllText(new ImportProcess(PohodaPath).SettingsFile));
             Assert.Equal(ImportResultStatus.Success, first.Status);
             Assert.Equal(new[] { "FV-1" }, first.ExportedInvoiceDocumentNumbers);
 
+            faktura.CreateXmlFile(PohodaExportTests.Invoice("FV-2", "CZK", item), ImportProcess.InputTemporaryFolder, LegislationEnum.CzechRepublic);
             var second = await RunImport(database);
-            Assert.Equal(ImportResultStatus.Failure, second.Status);
-            Assert.Empty(second.ExportedInvoiceDocumentNumbers);
+            Assert.Equal(ImportResultStatus.PartialSuccess, second.Status);
+            Assert.Equal(new[] { "FV-2" }, second.ExportedInvoiceDocumentNumbers);
             Assert.Contains("již v databázi existuje", string.Join(" ", second.ImportErrorMessages["FV-1"]));
+
+            var third = await RunImport(database);
+            Assert.Equal(ImportResultStatus.Failure, third.Status);
+            Assert.Equal(new[] { "FV-1", "FV-2" }, third.ImportErrorMessages.Keys.OrderBy(number => number));
         }
 
         [Fact]
