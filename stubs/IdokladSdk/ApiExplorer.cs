@@ -28,10 +28,7 @@ namespace IdokladSdk
     {
         public ApiContext(IAuth auth)
         {
-            Auth = auth;
         }
-
-        public IAuth Auth { get; }
 
         public string AppName { get; set; }
     }
@@ -45,10 +42,7 @@ namespace IdokladSdk
 
         public ApiExplorer(ApiContext context)
         {
-            Context = context;
         }
-
-        public ApiContext Context { get; }
 
         public AgendaClient Agendas { get; } = new AgendaClient();
 
