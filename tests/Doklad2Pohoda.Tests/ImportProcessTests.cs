@@ -20,7 +20,7 @@ namespace Doklad2Pohoda.Tests
         private static async Task<ImportCompletedEventArgs> RunImport(string database)
         {
             var completed = new TaskCompletionSource<ImportCompletedEventArgs>();
-            ImportProcess.Run("Admin", string.Empty, database, PohodaPath, result =>
+            ImportProcess.Run("Admin", "heslo", database, PohodaPath, result =>
             {
                 completed.SetResult(result);
                 return Task.CompletedTask;
@@ -39,6 +39,8 @@ namespace Doklad2Pohoda.Tests
 
             var first = await RunImport(database);
             Assert.Contains("database=" + Path.GetFileName(database), File.ReadAllText(new ImportProcess(PohodaPath).SettingsFile));
+            // The launch script beside the settings file keeps no password.
+            Assert.DoesNotContain("heslo", File.ReadAllText(ImportProcess.ApplicationDirectoryPath + @"\run.bat"));
             Assert.Equal(ImportResultStatus.Success, first.Status);
             Assert.Equal(new[] { "FV-1" }, first.ExportedInvoiceDocumentNumbers);
 

@@ -96,7 +96,7 @@ namespace Doklad2Pohoda.Tests
 
             var slovak = Export(faktura, invoice, LegislationEnum.Slovakia);
             Assert.Equal("1", Value(slovak, Inv + "invoiceSummary", Typ + "rate"));
-            Assert.Equal("25", Value(slovak, Inv + "invoiceSummary", Typ + "amount"));
+            Assert.Equal("25.30", Value(slovak, Inv + "invoiceSummary", Typ + "amount"));
             Assert.Equal("2020202020", Value(slovak, Inv + "partnerIdentity", Typ + "dic"));
             Assert.Equal("SK2020202020", Value(slovak, Inv + "partnerIdentity", Typ + "icDph"));
         }
@@ -117,6 +117,9 @@ namespace Doklad2Pohoda.Tests
             Assert.Equal("GD", Value(czech, Inv + "typeServiceMOSS", Typ + "ids"));
 
             Assert.Equal("RDdodEU", Value(Export(faktura, invoice, LegislationEnum.Slovakia), Inv + "classificationVAT", Typ + "ids"));
+
+            // A purchaser country missing from the list fails the export instead of passing as written.
+            Assert.Throws<System.InvalidOperationException>(() => new FakturaPohoda().CreateXmlFile(invoice, folder, LegislationEnum.CzechRepublic));
         }
 
         [Fact]

@@ -292,8 +292,8 @@ namespace Velsara.Pohoda
         /// </summary>
         private static void LoadAccountingDanovaEvidence()
         {
-            OleDbCommand cmd = new OleDbCommand("SELECT * from sAnalytika", con);
-            OleDbDataReader rdr = cmd.ExecuteReader();
+            using OleDbCommand cmd = new OleDbCommand("SELECT * from sAnalytika", con);
+            using OleDbDataReader rdr = cmd.ExecuteReader();
 
             // The list is reset to the single placeholder first, so database rows follow it from
             // index 1.
@@ -312,8 +312,8 @@ namespace Velsara.Pohoda
 
         private static void LoadClassificationVAT()
         {
-            OleDbCommand cmd = new OleDbCommand("SELECT * from sDPH", con);
-            OleDbDataReader rdr = cmd.ExecuteReader();
+            using OleDbCommand cmd = new OleDbCommand("SELECT * from sDPH", con);
+            using OleDbDataReader rdr = cmd.ExecuteReader();
 
             // Resetting keeps the placeholder at index 0 ahead of the database rows.
             ClearClassificationVATList();
@@ -335,8 +335,8 @@ namespace Velsara.Pohoda
         {
             // Vychozi = -1 is the Access encoding of true; if several rows match, the last one
             // read wins, and none leaves the previous value in place.
-            OleDbCommand cmd = new OleDbCommand("SELECT * from sPlatidla WHERE Vychozi = -1", con);
-            OleDbDataReader rdr = cmd.ExecuteReader();
+            using OleDbCommand cmd = new OleDbCommand("SELECT * from sPlatidla WHERE Vychozi = -1", con);
+            using OleDbDataReader rdr = cmd.ExecuteReader();
 
             while (rdr.Read())
             {
@@ -394,12 +394,13 @@ namespace Velsara.Pohoda
 
         /// <summary>
         /// The fileName argument is not used; the script always targets pohodaPath and is written
-        /// as run.bat beside the settings file.
+        /// as run.bat beside the settings file. The password is not written: the script takes it as
+        /// its first argument.
         /// </summary>
         private void CreateRunScript(string fileName)
         {
             StringBuilder text = new StringBuilder(string.Empty);
-            text.AppendLine(string.Format("\"{0}\" {1}", pohodaPath, GetProcessArguments(user, password)));
+            text.AppendLine(string.Format("\"{0}\" {1}", pohodaPath, GetProcessArguments(user, "%~1")));
             using (StreamWriter outfile = new StreamWriter(Path.GetDirectoryName(SettingsFile) + "/run.bat", false, Encoding.Default))
             {
                 outfile.Write(text.ToString());

@@ -121,8 +121,8 @@ namespace Velsara.Pohoda.XML.Doklad
         /// </summary>
         public void CreateXmlFile(IssuedInvoiceDTO invoice, string exportDirectory, LegislationEnum legislation)
         {
-            // A null invoice is rejected before the try block, so this is the one exception that
-            // reaches the caller.
+            // A null invoice is rejected before the try block; a failure inside it is traced and
+            // rethrown, so the caller does not take a partial file for a written one.
             if (invoice == null)
             {
                 throw new Exception("Objekt Faktury nebyl inicializován");
@@ -287,7 +287,7 @@ namespace Velsara.Pohoda.XML.Doklad
                     if (invoice.HasVatRegimeOss)
                     {
                         // First throws when the purchaser's CountryId has no entry in countries,
-                        // which ends the export through the catch below.
+                        // which ends the export through the catch below, and the caller gets it.
                         var codeCountry = countries.First(x => x.Id == invoice.PurchaserDocumentAddress.CountryId).Code;
                         xw.WriteStartElement("inv", "MOSS", InvNameSpace);
                         xw.WriteStartElement("typ", "ids", TypNameSpace);
@@ -401,8 +401,9 @@ namespace Velsara.Pohoda.XML.Doklad
             catch (Exception ex)
             {
                 // Any failure inside the try, including a missing country entry, is written to
-                // Trace and not rethrown.
+                // Trace and rethrown.
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                throw;
             }
         }
 
@@ -430,12 +431,12 @@ namespace Velsara.Pohoda.XML.Doklad
         }
 
         /// <summary>
-        /// The chosen value is cast to int before formatting, which drops any fraction; continuing
-        /// the example, the Czech amount is 1 and the Slovak amount is 25.
+        /// The counterpart of GetExchangeRate; continuing the example, the Czech amount is 1 and the
+        /// Slovak amount is 25.3.
         /// </summary>
         private string GetExchangeRateAmount(IssuedInvoiceDTO invoice, LegislationEnum legistlation)
         {
-            return ToDecimaString((int)(legistlation == LegislationEnum.Slovakia ? invoice.ExchangeRate : invoice.ExchangeRateAmount));
+            return ToDecimaString(legistlation == LegislationEnum.Slovakia ? invoice.ExchangeRate : invoice.ExchangeRateAmount);
         }
 
         /// <summary>
