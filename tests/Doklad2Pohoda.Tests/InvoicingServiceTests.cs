@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using BRAVIRA.Doklad;
@@ -150,6 +151,27 @@ namespace Doklad2Pohoda.Tests
 
                 Assert.Equal(0, await client.GetInvoicesCountInSeason(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31)));
                 Assert.Equal(2, raised);
+            }
+            finally
+            {
+                PaymentRequiredObserver.Instance.ShowPaymentRequired -= handler;
+            }
+        }
+
+        [Fact]
+        public async Task UnreachableService_ReachesTheCallerAsANetworkError_NotAsPaymentRequired()
+        {
+            Environment.SetEnvironmentVariable("IDOKLAD_DATA", Path.Combine(folder, "missing.json"));
+            int raised = 0;
+            EventHandler handler = (s, e) => raised++;
+            PaymentRequiredObserver.Instance.ShowPaymentRequired += handler;
+            try
+            {
+                var client = await Connect();
+
+                await Assert.ThrowsAsync<WebException>(() => client.GetCurrentUserAgendas());
+                await Assert.ThrowsAsync<WebException>(() => client.GetAllInvoicesExpanded(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31)));
+                Assert.Equal(0, raised);
             }
             finally
             {

@@ -40,7 +40,7 @@ namespace BRAVIRA.RESTApi
 
                 return Mapper.Map<DataDTO<AgendaDTO>>(agendas);
             }
-            catch (Exception)
+            catch (ApplicationException exception) when (exception.InnerException?.Message == "Response from API is PaymentRequired")
             {
                 Observer.PaymentRequiredObserver.Instance.OnShowPaymentRequired(new EventArgs());
                 return null;

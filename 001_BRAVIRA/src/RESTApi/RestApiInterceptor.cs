@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using Castle.DynamicProxy;
 using BRAVIRA.Observer;
@@ -19,7 +21,15 @@ namespace BRAVIRA.RESTApi
             // Assumes the intercepted method returns Task<T>; a method returning a non-generic
             // type throws here.
             var resultType = invocation.Method.ReturnType.GetGenericArguments()[0];
-            GetType().GetMethod("InterceptAsync").MakeGenericMethod(resultType).Invoke(this, new object[] { invocation });
+            try
+            {
+                GetType().GetMethod("InterceptAsync").MakeGenericMethod(resultType).Invoke(this, new object[] { invocation });
+            }
+            catch (TargetInvocationException exception)
+            {
+                // A failure that InterceptAsync lets through reaches the caller as it was thrown.
+                ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
+            }
         }
 
         public void InterceptAsync<T>(IInvocation invocation)
