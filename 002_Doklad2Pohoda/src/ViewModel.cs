@@ -113,8 +113,17 @@ namespace Doklad2Pohoda
             if (!CheckPrerequisitiesForImport())
                 return;
 
-            await RunImport(pohodaPasswordLocal);
-            SetApplicationAfterImport();
+            // RunImport restores the UI itself, at once or when the accounting program ends; a
+            // failure on the way is shown and restores it here.
+            try
+            {
+                await RunImport(pohodaPasswordLocal);
+            }
+            catch (Exception exception)
+            {
+                this.ShowError(exception.Message, Properties.ViewModelTexts.ThereIsAnError);
+                SetApplicationAfterImport();
+            }
         }
 
         public void ShowAbout()
@@ -204,13 +213,15 @@ namespace Doklad2Pohoda
             
             this.ProgressText = ViewModelTexts.ConnectingToiDoklad;
             this.CanConnectCommand = false;
-            InitializeConnection();
+            await InitializeConnection();
             this.CanStartImport = true;
             // The progress bar stays indeterminate while agendas load, because the amount of work
             // is not known yet.
             this.ProgressIsIndeterminate = true;
             await this.LoadAgendaInfo();
             this.ProgressIsIndeterminate = false;
+            // Also after a failed load, so the user can connect again.
+            this.CanConnectCommand = true;
             this.CanImportCommand = true;
         }
 
@@ -240,7 +251,7 @@ namespace Doklad2Pohoda
                 await this.LoadAgendaInfo_Complete();
                 return;
             }
-            catch (WebException ex)
+            catch (Exception ex)
             {
                 this.ShowError(ex.Message, Properties.ViewModelTexts.ThereIsAnError);
              
@@ -305,7 +316,7 @@ namespace Doklad2Pohoda
         private bool IsPohodaApplicationAndDataFileIsKnown()
         {
             // Import is allowed when this returns true.
-            return (File.Exists(this.PohodaPath)) || (string.IsNullOrEmpty(this.DdtabasePath));
+            return (File.Exists(this.PohodaPath)) && (!string.IsNullOrEmpty(this.DdtabasePath));
         }
 
         /// <summary>
@@ -502,7 +513,7 @@ namespace Doklad2Pohoda
         private async Task PrepareXml()
         {
           this.ProgressText = Properties.ViewModelTexts.StartingXmlCreation;
-          this.pocetXmlSouboru = 1;
+          this.pocetXmlSouboru = 0;
             if (ThereAreInvoicesForImport())
             {
                 // Files of an earlier import are removed, so they are not imported again.

@@ -53,8 +53,8 @@ namespace Doklad2Pohoda.Auth
         {
             WebBrowser.Size = new Size(600, 600);
 
-            // ActiveForm is null when another application has focus, which would throw here.
-            ActiveForm.Size = new Size(600, 600);
+            // This form, not ActiveForm, which is null while another application has focus.
+            Size = new Size(600, 600);
         }
 
         protected override void Dispose(bool disposing)

@@ -21,10 +21,10 @@ namespace Doklad2Pohoda.Auth
 
             var query = HttpUtility.ParseQueryString(e.Url.Query);
             var code = query.Get("code");
-            // Code is null when the callback has no code parameter, yet login is still marked
-            // successful.
+            // Code is null when the callback has no code parameter, as when access is denied;
+            // login then counts as failed.
             Thread.SetData(Thread.GetNamedDataSlot("Code"), code);
-            Thread.SetData(Thread.GetNamedDataSlot("IsLoginSuccessfull"), true);
+            Thread.SetData(Thread.GetNamedDataSlot("IsLoginSuccessfull"), code != null);
             // Leaves the callback page so it is not shown.
             Url = new Uri("about:blank");
             ((dynamic)this.Document)?.ExecCommand("ClearAuthenticationCache", false, null);
