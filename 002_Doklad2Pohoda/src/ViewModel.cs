@@ -6,7 +6,6 @@ namespace Doklad2Pohoda
   using System.Diagnostics;
   using System.IO;
   using System.Linq;
-  using System.Net;
   using System.Threading;
   using System.Threading.Tasks;
   using Auth;

@@ -25,7 +25,6 @@ namespace Velsara.Pohoda
         private readonly string pohodaPath;
 
         private string user;
-        private string password;
 
         #region ConnectionString
 
@@ -155,7 +154,6 @@ namespace Velsara.Pohoda
         public void Run(string user, string password, string dbFileName)
         {
             this.user = user;
-            this.password = password;
             // Create temporary input folder
             CreateTempFolders(InputTemporaryFolder);
             // Create temporary output folder, or clear the responses of an earlier import
