@@ -49,8 +49,8 @@ namespace BRAVIRA.RESTApi
 
         public async Task<AgendaSummaryDTO> GetInvoicesCount()
         {
-            var agendas = await Api.Agendas.AgendaSummaryAsync();
-            return Mapper.Map<AgendaSummaryDTO>(agendas); 
+            var agendaSummary = await Api.Agendas.AgendaSummaryAsync();
+            return Mapper.Map<AgendaSummaryDTO>(agendaSummary);
         }
 
         public async Task<DataDTO<IssuedInvoiceDTO>> GetAllInvoicesHeader(int pageSize, int pageNumber)
@@ -155,14 +155,12 @@ namespace BRAVIRA.RESTApi
         {
             // A null bound or null issue date makes the comparison false, so such invoices are
             // never counted.
-            var count = invoices.Data.Count(all => all.DateOfIssue >= startSeason && all.DateOfIssue <= endSeason);
-            return count;
+            return invoices.Data.Count(all => all.DateOfIssue >= startSeason && all.DateOfIssue <= endSeason);
         }
 
         private List<IssuedInvoiceDTO> GetInvoicesInSeason(DateTime? startSeason, DateTime? endSeason, DataDTO<IssuedInvoiceDTO> invoices)
         {
-            var invoicesInSeason = invoices.Data.Where(all => all.DateOfIssue >= startSeason && all.DateOfIssue <= endSeason).ToList();
-            return invoicesInSeason;
+            return invoices.Data.Where(all => all.DateOfIssue >= startSeason && all.DateOfIssue <= endSeason).ToList();
         }
 
         public async Task<ContactDTO> GetAgenaContact()

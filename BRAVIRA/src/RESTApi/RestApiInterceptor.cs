@@ -34,8 +34,6 @@ namespace BRAVIRA.RESTApi
 
         public void InterceptAsync<T>(IInvocation invocation)
         {
-      
-
             try
             {
                 invocation.Proceed();
@@ -56,7 +54,7 @@ namespace BRAVIRA.RESTApi
                     PaymentRequiredObserver = PaymentRequiredObserver.Instance;
                     PaymentRequiredObserver.OnShowPaymentRequired(new EventArgs());
                 }
+            }
         }
-    }
     }
 }
