@@ -13,7 +13,7 @@ namespace Doklad.PCL.Shared
         {
             // Null counts as empty; a non-null object is empty only if it equals the empty string,
             // so whitespace is not empty.
-            return o == null ? true : o != null ? o.Equals(string.Empty) : false;
+            return o == null || o.Equals(string.Empty);
         }
 
         public static bool IsNotNull(object o)
@@ -25,7 +25,7 @@ namespace Doklad.PCL.Shared
         {
             // Exact negation of IsNullOrEmpty: false for null and for the empty string, true
             // otherwise.
-            return o != null ? o.Equals(string.Empty) ? false : true : false;
+            return o != null && !o.Equals(string.Empty);
         }
 
         public static void IsNullThrowException(Object o)
