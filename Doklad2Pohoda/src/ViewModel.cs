@@ -17,7 +17,6 @@ namespace Doklad2Pohoda
   using Diagnostics;
   using Doklad.PCL.DAL;
   using Doklad.PCL.DAL.Models;
-  using Doklad.PCL.Shared.Enums;
   using GalaSoft.MvvmLight;
   using GalaSoft.MvvmLight.Command;
   using Ionic.Zip;
@@ -368,8 +367,7 @@ namespace Doklad2Pohoda
         private async Task<IRestApiAccess> InitializeApiAccess()
         {
             DokladApiAccessFactory dokladApiAccessFactory = new DokladApiAccessFactory(new AuthorizationCodeApiAuth());
-            var client = await dokladApiAccessFactory.GetInitializedRestApiClient();
-            return client;
+            return await dokladApiAccessFactory.GetInitializedRestApiClient();
         }
 
         /// <summary>
@@ -399,7 +397,7 @@ namespace Doklad2Pohoda
                 return false;
             }
 
-            return loginIsSuccessfully.Value ? true : false;
+            return loginIsSuccessfully.Value;
         }
 
         #endregion
@@ -524,17 +522,15 @@ namespace Doklad2Pohoda
                 {
                     try
                     {
-                        IssuedInvoiceDTO invoice = item;
-
-                        fakturaPohoda.CreateXmlFile(invoice, ImportProcess.InputTemporaryFolder, (LegislationEnum)this.Agenda.Legislation);
+                        fakturaPohoda.CreateXmlFile(item, ImportProcess.InputTemporaryFolder, this.Agenda.Legislation);
                         // The local flag is set before the server call. A failed call therefore
                         // leaves the local copy marked as exported.
-                        if (item.Exported != 1)
+                        if (item.Exported != (int)ExportedStateEnum.Exported)
                         {
-                            item.Exported = 1;
+                            item.Exported = (int)ExportedStateEnum.Exported;
                             try
                             {
-                                await this.restApiAccessClient.UpdateExportedFlag(ExportedStateEnum.Exported, invoice.Id);
+                                await this.restApiAccessClient.UpdateExportedFlag(ExportedStateEnum.Exported, item.Id);
                             }
                             catch (Exception exception)
                             {
@@ -823,8 +819,6 @@ namespace Doklad2Pohoda
                 {
                     this.canSelectDbCommand = value;
                     this.RaisePropertyChanged("CanSelectDbCommand");
-                    // The field is already set above.
-                    this.canSelectDbCommand = value;
                     if (this.SelectDbCommand != null)
                         this.SelectDbCommand.RaiseCanExecuteChanged();
                 }
