@@ -15,8 +15,7 @@ namespace Velsara.Helpers
 
         public static string GetInvoiceFileName(string documentNumber)
         {
-            string repairedFileName = GetWithoutInvalidChars(InvoiceFileNamePrefix + documentNumber + FileNamePostfix);
-            return repairedFileName;
+            return GetWithoutInvalidChars(InvoiceFileNamePrefix + documentNumber + FileNamePostfix);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Velsara.Pohoda
     public class ImportProcess
     {
         private static List<Accounting> accountingList = new List<Accounting>();
-        public static List<ClassificationVAT> ClassificationVatList = new List<ClassificationVAT>();
+        private static List<ClassificationVAT> classificationVatList = new List<ClassificationVAT>();
         private const string ApplicationDirectory = "IDP Pohoda";
         private static string defaultCurrencyPohoda;
 
@@ -67,13 +67,13 @@ namespace Velsara.Pohoda
         {
             get
             {
-                if (ClassificationVatList.Count == 0)
+                if (classificationVatList.Count == 0)
                 {
                     ClearClassificationVATList();
                 }
-                return ClassificationVatList;
+                return classificationVatList;
             }
-            set => ClassificationVatList = value;
+            set => classificationVatList = value;
         }
 
         /// <summary>
@@ -170,9 +170,7 @@ namespace Velsara.Pohoda
                 //Vytvoříme proces
                 Process proc = CreateProcess();
                 // Seznam parametrů k předání aplikaci
-                string arguments = GetProcessArguments(user, password);
-
-                proc.StartInfo.Arguments = arguments;
+                proc.StartInfo.Arguments = GetProcessArguments(user, password);
                 proc.Start();
             }
             catch (Exception exc)
@@ -197,10 +195,10 @@ namespace Velsara.Pohoda
         private string ConvertEncoding(string unicodeString)
         {
             Encoding ansiEncoding = Encoding.Default;
-            Encoding utf8Encoding = Encoding.Unicode;
+            Encoding unicodeEncoding = Encoding.Unicode;
 
-            byte[] unicodeBytes = utf8Encoding.GetBytes(unicodeString);
-            byte[] ansiBytes = Encoding.Convert(utf8Encoding, ansiEncoding, unicodeBytes);
+            byte[] unicodeBytes = unicodeEncoding.GetBytes(unicodeString);
+            byte[] ansiBytes = Encoding.Convert(unicodeEncoding, ansiEncoding, unicodeBytes);
 
             char[] ansiChars = new char[ansiEncoding.GetCharCount(ansiBytes, 0, ansiBytes.Length)];
             ansiEncoding.GetChars(ansiBytes, 0, ansiBytes.Length, ansiChars, 0);
@@ -354,8 +352,8 @@ namespace Velsara.Pohoda
 
         private static void ClearClassificationVATList()
         {
-            ClassificationVatList.Clear();
-            ClassificationVatList.Add(new ClassificationVAT { IsExpense = false, Key = string.Empty, Name = "Nepoužívat", TypeId = -1, IsActive = true });
+            classificationVatList.Clear();
+            classificationVatList.Add(new ClassificationVAT { IsExpense = false, Key = string.Empty, Name = "Nepoužívat", TypeId = -1, IsActive = true });
         }
 
         #endregion public Methods

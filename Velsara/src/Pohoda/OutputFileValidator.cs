@@ -56,7 +56,7 @@ namespace Velsara.Pohoda
             var note = reader.GetAttribute("note");
             return (false, new List<string> { note });
         }
-        private System.Xml.Linq.XNamespace responseNamespace = (System.Xml.Linq.XNamespace)"http://www.velsara.cz/schema/version_2/documentresponse.xsd";
+        private System.Xml.Linq.XNamespace responseNamespace = "http://www.velsara.cz/schema/version_2/documentresponse.xsd";
         private IList<string> InspectDetailsForErrors(System.Xml.Linq.XElement element)
         {
             if (element == null)
@@ -67,7 +67,6 @@ namespace Velsara.Pohoda
             return element.Descendants()
                 .Where(x => x.Descendants(responseNamespace + "state").Any(e => e.Value == "error"))
                 .Select(x => x.Descendants(responseNamespace + "note").Select(e => e.Value))
-                .Select(x => x)
                 .SelectMany(x => x)
                 .ToList();
         }

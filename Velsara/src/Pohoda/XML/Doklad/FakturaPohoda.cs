@@ -584,8 +584,7 @@ namespace Velsara.Pohoda.XML.Doklad
         {
             if (dataServiceCollection.Count > 0)
             {
-                var count = dataServiceCollection.Where(pfv => pfv.ItemType == (int)DatabaseItemType.Item && pfv.PriceType == PriceType.WithVatInForeignCurrency).Count();
-                return count > 0;
+                return dataServiceCollection.Where(pfv => pfv.ItemType == (int)DatabaseItemType.Item && pfv.PriceType == PriceType.WithVatInForeignCurrency).Count() > 0;
             }
 
             return false;
@@ -628,7 +627,7 @@ namespace Velsara.Pohoda.XML.Doklad
             // under any other legislation, VatIdentificationNumber goes into dic.
             if (legislation == LegislationEnum.Slovakia)
             {
-                if ((int)address.CountryId == CountryIdSk)
+                if (address.CountryId == CountryIdSk)
                 {
                     xw.WriteStartElement("typ", "dic", TypNameSpace);
                     xw.WriteRaw(SecurityElement.Escape(address.VatIdentificationNumberSk) ?? string.Empty);
